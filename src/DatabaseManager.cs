@@ -564,6 +564,7 @@ public class DatabaseManager : MonoBehaviour {
                 string[] exTip = s.Split(new string[] { "((ex))" }, StringSplitOptions.None);
                 test = new Test();
                 test.testid = (int)row["id"];
+                test.testKodu = (string)row["testkodu"];
                 test.testAdi = tb[2];
                 test.testTipi = tb[0];
                 test.testBaslik = tb[3];
@@ -679,6 +680,7 @@ public class DatabaseManager : MonoBehaviour {
                 string[] exTip = s.Split(new string[] { "((ex))" }, StringSplitOptions.None);
                 test = new Test();
                 test.testid = (int)row["id"];
+                test.testKodu = (string)row["testkodu"];
                 test.testAdi = tb[2];
                 test.testTipi = tb[0];
                 test.testBaslik = tb[3];
@@ -777,6 +779,7 @@ public class DatabaseManager : MonoBehaviour {
             {
                 test = new Test();
                 test.testid = (int)row["id"];
+                test.testKodu = (string)row["testkodu"];
                 test.testAdi = (string)row["adi"];
                 test.testTipi = (string)row["testtipi"];
                 test.testBaslik = (string)row["kitapadi"];

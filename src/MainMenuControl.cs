@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using LitJson;
-using UnityEngine.Networking;
 using System.Security.Cryptography;
 
 public class MainMenuControl : MonoBehaviour

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// One row of the class list showing a student's totals, score, and name image or typed name.
 /// </summary>
 public class kttSinavScrollItem : MonoBehaviour {
-    public SinavDynamicScrollView dynamicScrollView;
+    public kttSinavDynamicScrollView dynamicScrollView;
 
    
     public Text txtdenemeAdi;

@@ -613,7 +613,7 @@ namespace OpenCVForUnitySample
 
 
                                 mydata.ogrenci = oc;
-                                if (!mydata.ogrenci)
+                                if (!mydata.Ogrenci)
                                 {
                                     if (mydata.test.testTipi == "YGS")
                                     {
