@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -23,7 +24,25 @@ public abstract class AppTest
         Engine.Platform = RuntimePlatform.LinuxPlayer;
         Engine.QuitRequested = false;
         Engine.OpenedUrls.Clear();
-        typeof(mydata).TypeInitializer.Invoke(null, null);
+        mydata.kitaplar = new List<secimClass>();
+        mydata.uniteler = new List<secimClass>();
+        mydata.testler = new List<secimClass>();
+        mydata.ogrenciler = new List<ogrenci>();
+        mydata.kttOgrenciler = new List<OgrenciClass>();
+        mydata.ygsOgrenciler = new List<OgrenciClass>();
+        mydata.oncekiSonuclar = new List<string>();
+        mydata.vt = new video_tests();
+        mydata.test = new Test();
+        mydata.ogrenci = new OgrenciClass();
+        mydata.testType = null;
+        mydata.ogrenci_no = string.Empty;
+        mydata.qr = string.Empty;
+        mydata.ilkGuncelle = true;
+        mydata.Ogrenci = true;
+        mydata.yeniOptik = true;
+        mydata.yanlisDogru = 0;
+        mydata.maxPuan = 100;
+        mydata.kttbolumId = 0;
         Scenes.Register();
     }
 
