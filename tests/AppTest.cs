@@ -58,6 +58,14 @@ public abstract class AppTest
 
     protected static T Script<T>() { return (T)Program.Find(typeof(T).Name, null); }
 
+    /// <summary>The texture the reading scene displays.</summary>
+    protected static Texture2D Shown()
+    {
+        foreach (GameObject g in Engine.Objects)
+            if (g.GetComponent<Renderer>() != null) return (Texture2D)g.GetComponent<Renderer>().material.mainTexture;
+        return null;
+    }
+
     /// <summary>The database as DatabaseHelper leaves it on first start.</summary>
     protected void InstallDatabase()
     {
