@@ -468,7 +468,7 @@ namespace OpenCVForUnitySample
 
                         Debug.Log(" Optik Tipi = " + yenimi);
 
-                        mydata.ogrenci.test = mydata.test;
+                        mydata.ogrenci.test = mydata.test == null ? null : dbManager.TestGetir2(mydata.test.testKodu);
                         // A null test means no answer key was loaded for this sheet. The sheet is
                         // still shown, but nothing is scored or stored.
                         if (mydata.test != null) 
