@@ -90,7 +90,10 @@ public class kttPDFOgrenciListesi : MonoBehaviour
             OgrenciClass oc = mydata.kttOgrenciler[ogr_no];
             //sıra ve isim
             myFirstPage.addText(number.ToString(), 23, 685 - (y_artis * i), predefinedFont.csTimes, 8, new pdfColor(predefinedColor.csBlack));
-            myFirstPage.addImage(oc.isim.EncodeToJPG(100), 51, (672 - (y_artis * i)), 35, 285);
+            if (oc.isim != null)
+                myFirstPage.addImage(oc.isim.EncodeToJPG(100), 51, (672 - (y_artis * i)), 35, 285);
+            else
+                myFirstPage.addText(oc.ogrenci_no + " - " + oc.isimtxt, 52, 685 - (y_artis * i), predefinedFont.csTimes, 8, new pdfColor(predefinedColor.csBlack));
 
             //dogru yanlis bos
             myFirstPage.addText(oc.toplamDogru.ToString(), 341, 685 - (y_artis * i), predefinedFont.csTimes, 8, new pdfColor(predefinedColor.csBlack));
