@@ -103,10 +103,17 @@ namespace UnityEngine
             if (pendingScene != null) OpenScene(pendingScene);
         }
 
-        /// <summary>Runs frames until no coroutine or scene load is pending (at least min, at most max).</summary>
+        /// <summary>Runs frames until no coroutine or scene load is pending (at least min, at most max);
+        /// a request under way holds the frames, as its wait on the network would.</summary>
         public static void Settle(int min = 2, int max = 300)
         {
-            for (int i = 0; i < max && !QuitRequested && (i < min || Busy); i++) Frame();
+            DateTime limit = DateTime.Now.AddSeconds(30);
+            for (int i = 0; i < max && !QuitRequested && (i < min || Busy); i++)
+            {
+                while (DateTime.Now < limit && coroutines.Any(c => !c.done && c.waitingFor is WWW && !((WWW)c.waitingFor).isDone))
+                    System.Threading.Thread.Sleep(5);
+                Frame();
+            }
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()
