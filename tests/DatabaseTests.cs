@@ -41,7 +41,7 @@ public class DatabaseTests : AppTest
         Assert.Equal("YGS", t.testTipi);
         Assert.Equal("YGS Deneme 1", t.testAdi);
         Assert.Equal("YGS Denemeleri", t.testBaslik);
-        Assert.Equal("120|2|150|20|N", t.etiket);
+        Assert.Equal("120|2|150|20|Y", t.etiket);
         Assert.Equal(new[] { "Türkçe", "Matematik" }, t.testBolumler.Bolumlerim.Select(b => b.bolumAdi));
         Assert.Equal(20, t.testBolumler.Bolumlerim[0].bolumCevapAnahtari_A.Length);
         Assert.Equal(3, t.testBolumler.Bolumlerim[0].bolumSorulari.Sorularim.Count);

@@ -86,7 +86,7 @@ public class ReaderTests : AppTest
         Assert.Equal(19f, mydata.test.ygsPuanlar[0].net);
         Assert.Equal(2, mydata.test.ygsPuanlar.Count);
         Assert.Same(mydata.ogrenci, mydata.ygsOgrenciler[0]);
-        Assert.Equal(150, mydata.ogrenci.isim.width);
+        Assert.Equal(new[] { 20, 150 }, new[] { mydata.ogrenci.isim.width, mydata.ogrenci.isim.height });
         Assert.Contains("cv: alpha 1", s);
 
         Run("camera " + Sheets.Ygs(data, "1002", "BBBBBBBBBBBBBBBBBBBB"));

@@ -70,7 +70,6 @@ namespace OpenCVForUnity
         public int type() { return nType; }
         public int channels() { return CvType.channels(nType); }
         public long total() { return (long)nRows * nCols; }
-        public bool empty() { return total() == 0; }
         public Size size() { return new Size(nCols, nRows); }
 
         internal double this[int r, int c, int ch]

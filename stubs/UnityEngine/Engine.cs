@@ -201,8 +201,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Clones a hierarchy: each component is made anew (its field initialisers run), its public
-        /// and [SerializeField] fields are copied, and references into the original hierarchy point
-        /// at the clone's parts.
+        /// fields are copied, and references into the original hierarchy point at the clone's parts.
         /// </summary>
         internal static Object Clone(Object original)
         {
@@ -236,9 +235,8 @@ namespace UnityEngine
         {
             for (Type t = from.GetType(); t != null && t != typeof(Component); t = t.BaseType)
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     object v = f.GetValue(from);
                     Object o = v as Object;
                     if (o != null && map.ContainsKey(o)) v = map[o];

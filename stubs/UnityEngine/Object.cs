@@ -112,7 +112,6 @@ namespace UnityEngine
         Transform parentTransform;
         public Vector3 localScale = Vector3.one;
         public Vector3 eulerAngles;
-        public Vector3 position;
         public Quaternion localRotation;
 
         public Transform parent
@@ -126,7 +125,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetParent(Transform p) { parent = p; }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
@@ -162,11 +160,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this)) co.done = true;
-        }
-
         internal void Call(string method)
         {
             MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
@@ -192,10 +185,6 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
             Array.Copy(colors, pixels, colors.Length);
         }
 
-        public Color32 GetPixel(int x, int y) { return pixels[y * width + x]; }
         public void Apply() { }
 
         public byte[] EncodeToPNG() { return Encode(SKEncodedImageFormat.Png, 100); }

@@ -115,7 +115,6 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKey(KeyCode key) { return Engine.keys.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return Engine.keys.Contains(key); }
     }
 
     public static class Handheld
@@ -133,10 +132,6 @@ namespace UnityEngine
     /// <summary>Plays nothing: it logs the clip and the volume.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1f;
-        public bool isPlaying { get { return false; } }
-        public void Play() { Debug.Log("AudioSource.Play " + (clip == null ? "(none)" : clip.name) + " at " + volume); }
         public void PlayOneShot(AudioClip c, float v) { Debug.Log("AudioSource.PlayOneShot " + (c == null ? "(none)" : c.name) + " at " + v); }
     }
 }
