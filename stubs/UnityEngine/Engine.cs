@@ -26,7 +26,7 @@ namespace UnityEngine
         public static string SceneName { get; private set; }
         public static int SceneIndex { get; private set; }
         public static IEnumerable<GameObject> Objects { get { return objects; } }
-        public static bool Busy { get { return pendingScene != null || coroutines.Any(c => !c.done); } }
+        static bool Busy { get { return pendingScene != null || coroutines.Any(c => !c.done); } }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();

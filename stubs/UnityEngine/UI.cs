@@ -39,10 +39,7 @@ namespace UnityEngine.UI
         public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
     }
 
-    public class Button : Behaviour
-    {
-        public UnityEvent onClick = new UnityEvent();
-    }
+    public class Button : Behaviour { }
 
     /// <summary>Setting value raises onValueChanged when the value changes.</summary>
     public class Slider : Behaviour
