@@ -132,7 +132,7 @@ public class MenuTests : AppTest
         Assert.True(mydata.Ogrenci);
         Assert.Equal(0, Script<MainMenuControl>().mSlider.value);
 
-        Assert.StartsWith("== YGSOptikokuma ==", Run("tap MainMenuControl.clickqr"));
+        Assert.StartsWith("== YgsOptikokuma ==", Run("tap MainMenuControl.clickqr"));
         Open("menu");
         Run("tap MainMenuControl.clickOgretmen");
         Assert.StartsWith("== YGSOgretmen ==", Run("tap MainMenuControl.clickqr"));

@@ -61,10 +61,10 @@ public class ReaderTests : AppTest
         mydata.test = new DatabaseManager().TestGetir2("1001");
         string s = Read("OptikokumaYatay", Sheets.Yatay(data, 1, Key1001, "1234"));
         Assert.Contains("cvListe: alpha 1 blocks", s);
-        Run("camera " + Sheets.Yatay(data, 1, "AAAAAAAAAAAAAAAAAAAA", "3456"));
+        Run("camera " + Sheets.Yatay(data, 1, "AAAAAAAAAAAAAAAAAAAA", "4567"));
         s = Run("tap OptikOkuYatay.OnNewButton");
-        Assert.Contains("Öğrenci Adı : Mehmet Kaya", s);
-        Assert.Equal(new[] { "1234", "3456" }, mydata.kttOgrenciler.ConvertAll(o => o.ogrenci_no));
+        Assert.Contains("Öğrenci Adı : Zeynep Çelik", s);
+        Assert.Equal(new[] { "1234", "4567" }, mydata.kttOgrenciler.ConvertAll(o => o.ogrenci_no));
         Assert.Equal(4, mydata.kttOgrenciler[1].toplamDogru);
         Assert.StartsWith("== kttSinavlar ==", Run("tap OptikOkuYatay.OnResultButton"));
 

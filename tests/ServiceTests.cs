@@ -97,7 +97,9 @@ public class ServiceTests : AppTest, IDisposable
     public void VideoSolutionsOfACodeAreListedAndOpened()
     {
         mydata.qr = "1001";
-        string s = Open("ScrollView");
+        Open("menu");
+        string s = Run("tap MainMenuControl.clickkitap");
+        Assert.Contains("    0\n      soru_no: \"1. SORU\"", s);
         Assert.Contains("title: \"Matematik 1. Kitap\\nSayılar Testi 1\\n\"", s);
         Assert.Contains("    2\n      soru_no: \"3. SORU\"", s);
         Assert.Contains("cvLoading: alpha 0", s);

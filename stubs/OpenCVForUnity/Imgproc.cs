@@ -198,7 +198,8 @@ namespace OpenCVForUnity
                     nbd++;
                     List<Point> border = Follow(f, i, j, from, nbd);
                     if (method == CHAIN_APPROX_SIMPLE) border = Simplify(border);
-                    contours.Add(new MatOfPoint(border.ToArray()));
+                    // As in OpenCV, each contour found goes to the head of the list.
+                    contours.Insert(0, new MatOfPoint(border.ToArray()));
                 }
         }
 

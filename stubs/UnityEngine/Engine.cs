@@ -61,8 +61,9 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             pendingDestroy.Clear();
-            SceneName = name;
-            SceneIndex = scenes.FindIndex(s => s.Key == name);
+            // Scene names match without regard to case; the registered name is the scene's name.
+            SceneIndex = scenes.FindIndex(s => string.Equals(s.Key, name, StringComparison.OrdinalIgnoreCase));
+            SceneName = SceneIndex < 0 ? name : scenes[SceneIndex].Key;
             if (SceneIndex < 0)
             {
                 Debug.Log("Scene '" + name + "' has no builder; an empty scene is loaded.");
@@ -103,13 +104,18 @@ namespace UnityEngine
             if (pendingScene != null) OpenScene(pendingScene);
         }
 
-        /// <summary>Runs frames until no coroutine or scene load is pending (at least min, at most max);
-        /// a request under way holds the frames, as its wait on the network would.</summary>
+        /// <summary>Runs frames until no coroutine or scene load is pending, and one frame more, so that
+        /// what the last step made gets its Update (at least min, at most max); a request under way
+        /// holds the frames, as its wait on the network would.</summary>
         public static void Settle(int min = 2, int max = 300)
         {
             DateTime limit = DateTime.Now.AddSeconds(30);
-            for (int i = 0; i < max && !QuitRequested && (i < min || Busy); i++)
+            bool wasBusy = false;
+            for (int i = 0; i < max && !QuitRequested; i++)
             {
+                bool busy = Busy;
+                if (i >= min && !busy && !wasBusy) break;
+                wasBusy = busy;
                 while (DateTime.Now < limit && coroutines.Any(c => !c.done && c.waitingFor is WWW && !((WWW)c.waitingFor).isDone))
                     System.Threading.Thread.Sleep(5);
                 Frame();
