@@ -29,6 +29,16 @@ public class ServiceTests : AppTest, IDisposable
         return p.StandardOutput.ReadToEnd();
     }
 
+    /// <summary>Reads a sheet of test 1002 with 18 correct, 1 wrong and 1 blank in the reading scene.</summary>
+    void ReadSheet1002(bool student)
+    {
+        InstallDatabase();
+        mydata.Ogrenci = student;
+        mydata.test = new DatabaseManager().TestGetir2("1002");
+        Open("OptikokumaYatay");
+        Run("camera " + Sheets.Yatay(data, 1, "BADCEBADCEBADCEBADA ", "1234"));
+    }
+
     [Fact]
     public void UpdateReplacesTheTestsOnceWhenTheCatalogueIsNewer()
     {
@@ -47,11 +57,7 @@ public class ServiceTests : AppTest, IDisposable
     [Fact]
     public void ClassListAndStudentAreSentToThePdfService()
     {
-        InstallDatabase();
-        OgrenciClass o = new OgrenciClass { ogrenci_no = "1234", isimtxt = "Ali Yılmaz", test = new DatabaseManager().TestGetir2("1001"), optik = new Texture2D(320, 224) };
-        o.test.testBolumler.Bolumlerim[0].bolumDogru = 15;
-        o.test.testBolumler.Bolumlerim[0].bolumYanlis = 5;
-        mydata.kttOgrenciler.Add(o);
+        ReadSheet1002(false);
         Open("kttSinavlar");
         string s = Run("tap getmepdf.openPDf");
         Assert.Contains("pdfDurum: \"PDF hazır.\\n Lütfen butona tıklayınız.\"", s);
@@ -59,13 +65,14 @@ public class ServiceTests : AppTest, IDisposable
         Run("tap getmepdf.buttonclick");
         string link = Engine.OpenedUrls.Single();
         Assert.StartsWith(server.Url + "pdf/", link);
-        Assert.Matches(@"1234\s+Ali Yılmaz\s+15\s+5\s+0\s+15[.,]00\s+75[.,]00", PdfText(link));
+        Assert.Matches(@"1234\s+Ali Yılmaz\s+18\s+1\s+1\s+18[.,]00\s+90[.,]00", PdfText(link));
 
-        mydata.ogrenci = o;
         Open("kttPuanlama");
         Run("tap getmepdf.openPDfOgr");
         Run("tap getmepdf.buttonclick");
-        Assert.Matches(@"Doğru: 15\s+Yanlış: 5\s+Boş: 0", PdfText(Engine.OpenedUrls.Last()));
+        string student = PdfText(Engine.OpenedUrls.Last());
+        Assert.Contains("(1002)", student);
+        Assert.Matches(@"Doğru: 18\s+Yanlış: 1\s+Boş: 1", student);
 
         Engine.ServerUrl = null;
         Open("kttSinavlar");
@@ -73,19 +80,16 @@ public class ServiceTests : AppTest, IDisposable
     }
 
     [Fact]
-    public void RankingAnswersRankAndTotalOfTheExam()
+    public void StudentRankingSendsTheReadScoreUnderItsExam()
     {
-        InstallDatabase();
-        Get(server.Url + "matematus/ranker.php?uid=baska&score=90&sid=1001&sno=1001");
-        mydata.test = new DatabaseManager().TestGetir2("1001");
-        mydata.test.testBolumler.Bolumlerim[0].bolumDogru = 17;
-        mydata.test.testBolumler.Bolumlerim[0].bolumYanlis = 3;
-        mydata.ogrenci.test = mydata.test;
-        Open("kttPuanlama");
+        Get(server.Url + "matematus/ranker.php?uid=baska&score=91&sid=1002&sno=1002");
+        Get(server.Url + "matematus/ranker.php?uid=diger&score=89&sid=1002&sno=1002");
+        ReadSheet1002(true);
+        Assert.StartsWith("== kttPuanlama ==", Run("tap OptikOkuYatay.OnResultButton"));
         string s = Run("tap kttPuanlama2ScrollView.clickSiralamaGetir");
-        Assert.Contains("siralamaniz: \"Siralamanız : 2 - Toplam aday sayısı:2\"", s);
+        Assert.Contains("siralamaniz: \"Siralamanız : 2 - Toplam aday sayısı:3\"", s);
         Assert.Contains("cvSiralama: alpha 0", s);
-        Assert.Equal("1/3", Get(server.Url + "matematus/ranker.php?uid=ucuncu&score=95&sid=1001&sno=1001"));
+        Assert.Equal("1/4", Get(server.Url + "matematus/ranker.php?uid=ucuncu&score=95&sid=1002&sno=1002"));
 
         Engine.ServerUrl = null;
         s = Run("tap kttPuanlama2ScrollView.clickSiralamaGetir");

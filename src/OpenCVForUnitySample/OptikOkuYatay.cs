@@ -468,7 +468,9 @@ namespace OpenCVForUnitySample
 
                         Debug.Log(" Optik Tipi = " + yenimi);
 
-                        mydata.ogrenci.test = mydata.test == null ? null : dbManager.TestGetir2(mydata.test.testKodu);
+                        // Each sheet gets the chosen test afresh, so each student keeps its own answers.
+                        if (mydata.test != null) mydata.test = dbManager.TestGetir2(mydata.test.testKodu);
+                        mydata.ogrenci.test = mydata.test;
                         // A null test means no answer key was loaded for this sheet. The sheet is
                         // still shown, but nothing is scored or stored.
                         if (mydata.test != null) 
@@ -506,7 +508,6 @@ namespace OpenCVForUnitySample
                             mydata.ogrenci.toplamYanlis = mydata.ogrenci.test.testBolumler.Bolumlerim[0].bolumYanlis;
                             mydata.ogrenci.toplamBos = mydata.ogrenci.test.testBolumler.Bolumlerim[0].bolumBos;
                             mydata.ogrenci.toplamNet = mydata.ogrenci.test.testBolumler.Bolumlerim[0].bolumNet;
-                            mydata.ogrenci.test.testKodu = qr;
                             mydata.ogrenci.ogrenci_no = mydata.ogrenci_no;
                             mydata.ogrenci.isimtxt = xo.ad_soyad;
                             mydata.ogrenci.isim = null;
