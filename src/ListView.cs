@@ -1,9 +1,10 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The reading scene's list of read students: one kttSinavScrollItem row per entry of
-/// mydata.kttOgrenciler, named by its index as in kttSinavlar.
+/// mydata.kttOgrenciler, named by its index and totalled as in kttSinavlar.
 /// </summary>
 public class ListView : MonoBehaviour
 {
@@ -13,12 +14,20 @@ public class ListView : MonoBehaviour
 
     public void ListeyiOlustur()
     {
+        StartCoroutine(Olustur());
+    }
+
+    // The reader adds the sheet just after it calls ListeyiOlustur, so the rows are built a frame later.
+    IEnumerator Olustur()
+    {
+        yield return null;
         for (int i = 0; i < gridLayout.transform.childCount; i++)
         {
             Destroy(gridLayout.transform.GetChild(i).gameObject);
         }
         for (int i = 0; i < mydata.kttOgrenciler.Count; i++)
         {
+            mydata.kttOgrenciler[i].ToplamHesapla();
             GameObject g = Instantiate(item);
             g.name = string.Empty + i;
             g.transform.parent = gridLayout.transform;

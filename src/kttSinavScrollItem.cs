@@ -108,8 +108,9 @@ public class kttSinavScrollItem : MonoBehaviour {
 
 
         DestroyImmediate(this.gameObject);
-        // Every later student moves down one index.
+        // Every later student moves down one index, so the scene is reloaded to rebuild the rows.
         mydata.kttOgrenciler.RemoveAt(id);
+        Application.LoadLevel(Application.loadedLevel);
 
     }
 

@@ -92,6 +92,7 @@ public class ReaderTests : AppTest
         Run("camera " + Sheets.Ygs(data, "1002", "BBBBBBBBBBBBBBBBBBBB"));
         s = Run("tap YgsOpticalFlowSample.OnNewButton");
         Assert.Equal(4, mydata.kttOgrenciler[0].test.testBolumler.Bolumlerim[0].bolumDogru);
+        Assert.Contains("txtYGS1: \"Dogru: 4 Yanlış: 16 Boş: 0 Net: 4", s);
 
         Run("camera " + Sheets.Ygs(data, "9876", "ABCDEABCDEABCDEABCDE"));
         s = Run("tap YgsOpticalFlowSample.OnNewButton");

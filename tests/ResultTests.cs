@@ -67,10 +67,22 @@ public class ResultTests : AppTest
         Run("type kttSinavDynamicScrollView.maxPuan");
         Run("tap kttSinavDynamicScrollView.uygula");
         Assert.Equal(new[] { 0, 100 }, new[] { mydata.yanlisDogru, mydata.maxPuan });
+    }
 
-        s = Run("tap kttSinavScrollItem.OnRemoveItem 0");
-        Assert.Equal("1234", mydata.kttOgrenciler.Single().ogrenci_no);
+    [Fact]
+    public void RemovedRowRebuildsTheListSoEachRowOpensItsOwnStudent()
+    {
+        ReadSheets(Sheets.Yatay(data, 1, Key1001, "1234"), Sheets.Yatay(data, 1, "ABCDEABCDEAAAAAAAAAA", "2345"), Sheets.Yatay(data, 1, "AAAAAAAAAAAAAAAAAAAA", "3456"));
         Open("kttSinavlar");
+        string s = Run("tap kttSinavScrollItem.OnRemoveItem 0");
+        Assert.Contains("txtkatilim: \"Katılım: 2\"", s);
+        Assert.Contains("    1\n      txtdenemeAdi: \"Sayılar Testi 1\"\n      imgisim: alpha 0\n      isimtxt: \"3456 - Mehmet Kaya\"", s);
+        Assert.StartsWith("== kttPuanlama ==", Run("tap kttSinavScrollItem.puanlama 1"));
+        Assert.Equal("3456", mydata.ogrenci.ogrenci_no);
+
+        Open("kttSinavlar");
+        Run("tap kttSinavScrollItem.OnRemoveItem 0");
+        Assert.Equal("3456", mydata.kttOgrenciler.Single().ogrenci_no);
         s = Run("tap kttSinavDynamicScrollView.clickBtnTemizle");
         Assert.Empty(mydata.kttOgrenciler);
         Assert.Contains("txtkatilim: \"0\"", s);
