@@ -56,6 +56,13 @@ public abstract class AppTest
 
     protected static string Run(string command) { return Program.Run(command); }
 
+    /// <summary>Opens a reading scene and gives the camera the sheet; returns the screen.</summary>
+    protected static string Read(string scene, string sheet)
+    {
+        Open(scene);
+        return Run("camera " + sheet);
+    }
+
     protected static T Script<T>() { return (T)Program.Find(typeof(T).Name, null); }
 
     /// <summary>The texture the reading scene displays.</summary>

@@ -8,12 +8,6 @@ public class ReaderTests : AppTest
 
     public ReaderTests() { InstallDatabase(); }
 
-    string Read(string scene, string sheet)
-    {
-        Open(scene);
-        return Run("camera " + sheet);
-    }
-
     [Fact]
     public void StudentSheetIsStraightenedReadAndScored()
     {

@@ -35,8 +35,7 @@ public class ServiceTests : AppTest, IDisposable
         InstallDatabase();
         mydata.Ogrenci = student;
         mydata.test = new DatabaseManager().TestGetir2("1002");
-        Open("OptikokumaYatay");
-        Run("camera " + Sheets.Yatay(data, 1, "BADCEBADCEBADCEBADA ", "1234"));
+        Read("OptikokumaYatay", Sheets.Yatay(data, 1, "BADCEBADCEBADCEBADA ", "1234"));
     }
 
     [Fact]
