@@ -14,7 +14,7 @@ namespace Host
     /// </summary>
     public static class Program
     {
-        const string Help = "commands: tap Script.method [row] | type Script.field text | slide Script.field value | key Escape | camera file.png | frames N | open scene | show | save file.png | quit";
+        const string Help = "commands: tap Script.method [row] | type Script.field text | slide Script.field value | key Escape [frames] | camera file.png | frames N | open scene | show | save file.png | quit";
 
         public static void Main()
         {
@@ -58,7 +58,7 @@ namespace Host
                     Field<Slider>(w[1]).value = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "key":
-                    Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+                    Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w.Length > 2 ? int.Parse(w[2]) : 1);
                     break;
                 case "camera":
                     Engine.CameraImage = Path.GetFullPath(rest);

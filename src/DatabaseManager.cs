@@ -450,9 +450,7 @@ public class DatabaseManager : MonoBehaviour {
     {
         // All inserts share one transaction, so SQLite commits once rather than once per row.
         sqlDB.ExecuteQuery("BEGIN");
-        // Always reads exactly 300 items. A shorter list throws before COMMIT, and items past
-        // index 299 are ignored.
-        for (int i = 0; i < 300; i++)
+        for (int i = 0; i < s.Count; i++)
         {
             Soru1 sor = s[i];
             string q = "INSERT INTO  Testler(adi,testkodu)" +

@@ -29,7 +29,7 @@ public class backButton : MonoBehaviour {
 		if (Application.platform == RuntimePlatform.Android )
 		{
 			// Back button or Escape
-			if (Input.GetKey(KeyCode.Escape))
+			if (Input.GetKeyDown(KeyCode.Escape))
 			{
 				switch(LoadedLevel)
 				{

@@ -27,7 +27,7 @@ public class kttPDFOgrenci : MonoBehaviour
         rc.alpha = 1f;
         rc.blocksRaycasts = true;
         // The file name carries the time down to the second, so each export writes a new file.
-        string myDate = System.DateTime.Now.ToString("dd-MM-yyyy-hh-mm-ss");
+        string myDate = System.DateTime.Now.ToString("dd-MM-yyyy-HH-mm-ss");
 
         attacName = myDate + "-Ogrenci.pdf";
         // Export starts only when the test has at most one section. Otherwise the overlay stays up

@@ -24,7 +24,7 @@ public class kttPDFOgrenciListesi : MonoBehaviour
     public void save() {
         rc.alpha = 1f;
         rc.blocksRaycasts = true;
-        string myDate = System.DateTime.Now.ToString("dd-MM-yyyy-hh-mm-ss");
+        string myDate = System.DateTime.Now.ToString("dd-MM-yyyy-HH-mm-ss");
 
         attacName = myDate + "-Liste.pdf";
         // An empty list writes nothing, and the overlay stays up until closed.

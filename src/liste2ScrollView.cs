@@ -46,8 +46,8 @@ public class liste2ScrollView : MonoBehaviour
     {
         ClearOldElement(); // first we clear old items if we have any
 
-        // Always 20 rows, one per answer position 0 to 19, however many answers the test holds.
-        for (int i = 0; i < 20; i++)
+        // One row per answer of the first section's key.
+        for (int i = 0; i < mydata.ogrenci.test.testBolumler.Bolumlerim[0].bolumCevapAnahtari_A.Length; i++)
         {
             InitializeNewItem(string.Empty + i);
         }

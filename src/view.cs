@@ -201,6 +201,9 @@ public class view : MonoBehaviour
         else
         {
             Debug.Log("WWW Error: " + www.error);
+            cvInfo.alpha = 1;
+            cvInfo.blocksRaycasts = true;
+            cvInfo_text.text = "İnternet bağlantınız olmayabilir!";
         }
     }
 

@@ -92,6 +92,13 @@ public class DatabaseTests : AppTest
         Assert.Equal(411, mydata.testler.Count);
         Assert.Equal("Test 1233", db.TestGetir2("6233").testAdi);
         Assert.Null(db.TestGetir2("1001"));
+
+        // TestEkle5 writes every item of its list in one transaction, whatever the count.
+        db.TestleriSil();
+        db.TestEkle5(items.Take(301).ToList(), string.Empty);
+        Assert.Equal("Test 300", new DatabaseManager().TestGetir2("5300").testAdi);
+        db.TestEkle5(items.Skip(1000).Take(2).ToList(), string.Empty);
+        Assert.Equal("Test 1001", new DatabaseManager().TestGetir2("6001").testAdi);
     }
 
     [Fact]

@@ -165,6 +165,9 @@ public class MenuTests : AppTest
         mydata.Ogrenci = false;
         Open("kttPuanlama");
         Assert.StartsWith("== kttSinavlar ==", Run("key Escape"));
+        // A key held down for several frames goes back one screen only.
+        Open("kttPuanlama");
+        Assert.StartsWith("== kttSinavlar ==", Run("key Escape 3"));
 
         Engine.Platform = RuntimePlatform.LinuxPlayer;
         Open("kttSinavlar");

@@ -131,5 +131,14 @@ public class ResultTests : AppTest
         Assert.Contains("    0\n      cevap: \"1-) B\"\n      dogruCevap: \"Doğru Cevap: A\"\n      result: image - #C72323FF", s);
         mydata.ogrenci = mydata.kttOgrenciler.First(o => o.ogrenci_no == "1234");
         Assert.Contains("    5\n      cevap: \"6-) -\"\n      dogruCevap: \"Doğru Cevap: A\"\n      result: image - #C7C223FF", Open("YgsTestSonucu"));
+
+        // The list has one row per answer of the key, shorter or longer than twenty.
+        Bolum b = mydata.ogrenci.test.testBolumler.Bolumlerim[0];
+        b.bolumCevapAnahtari_A = b.bolumOgrenciCevaplari = "ABC";
+        s = Open("YgsTestSonucu");
+        Assert.Contains("    2\n      cevap: \"3-) C\"", s);
+        Assert.DoesNotContain("    3\n", s);
+        b.bolumCevapAnahtari_A = b.bolumOgrenciCevaplari = new string('D', 25);
+        Assert.Contains("    24\n      cevap: \"25-) D\"", Open("YgsTestSonucu"));
     }
 }

@@ -75,7 +75,9 @@ public class ServiceTests : AppTest, IDisposable
 
         Engine.ServerUrl = null;
         Open("kttSinavlar");
-        Assert.Contains("pdfDurum: \"İnternet bağlantınızı kontrol ediniz!\"", Run("tap getmepdf.openPDf"));
+        s = Run("tap getmepdf.openPDf");
+        Assert.Contains("pdfDurum: \"İnternet bağlantınızı kontrol ediniz!\"", s);
+        Assert.Contains("buton: alpha 0", s);
     }
 
     [Fact]
@@ -116,6 +118,8 @@ public class ServiceTests : AppTest, IDisposable
         Assert.Contains("cvInfo_text: \"Bu koda ait video çözüm bulunamadı.\"", s);
         Assert.DoesNotContain("SORU", s);
 
+        server.Stop();
+        Assert.Contains("cvInfo_text: \"İnternet bağlantınız olmayabilir!\"", Open("ScrollView"));
         Engine.ServerUrl = null;
         Assert.Contains("cvInfo_text: \"İnternet bağlantınız olmayabilir!\"", Open("ScrollView"));
     }

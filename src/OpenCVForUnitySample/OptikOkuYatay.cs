@@ -406,6 +406,7 @@ namespace OpenCVForUnitySample
                 // end of every frame whether or not a sheet was read.
                 if (p1Point != null && p2Point != null && p3Point != null && p4Point != null)
                 {
+                    Destroy(resultImage);
                     resultImage = new Texture2D(rgbaMat.cols(), rgbaMat.rows(), TextureFormat.RGBA32 , false);
 
                     Mat optikMat = new Mat(rgbaMat.width(), rgbaMat.height(), 0);
@@ -1295,13 +1296,11 @@ namespace OpenCVForUnitySample
                 {
                     try
                     {
-                        // Only UnityException is caught here, so a formula entry that fails
-                        // int.Parse, or an index past ALANLAR, propagates out of the coroutine.
                         int num = int.Parse(b[i]);
                         xcb.bolumOgrenciCevaplari += mydata.test.testFMT.ALANLAR[num].OKUNAN_DEGER;
                         noktalar.AddRange(mydata.test.testFMT.ALANLAR[num].points);
                     }
-                    catch (UnityException ex)
+                    catch (System.Exception ex)
                     {
                         mText.text = "Hata 1: " + ex.ToString();
                     }

@@ -468,6 +468,7 @@ namespace OpenCVForUnitySample
                 
                 if (p1Point != null && p2Point != null && p3Point != null && p4Point != null && p5Point != null && p6Point != null)
                 {
+                    Destroy(resultImage);
                     resultImage = new Texture2D(rgbaMat.cols(), rgbaMat.rows(), TextureFormat.RGBA32, false);
                     Mat outputMat = new Mat(rgbaMat.width(), rgbaMat.height(), 0);
                     Mat outputMatTranspose = new Mat(rgbaMat.height(), rgbaMat.width(), 0);
@@ -2028,7 +2029,7 @@ namespace OpenCVForUnitySample
                         x.bolumOgrenciCevaplari += mydata.test.testFMT.ALANLAR[alanNo].OKUNAN_DEGER;
                         referansLarim.AddRange(mydata.test.testFMT.ALANLAR[alanNo].points);
                     }
-                    catch (UnityException e)
+                    catch (System.Exception e)
                     {
                         mText.text = "Hata 1: " + e.ToString();
                     }

@@ -26,12 +26,14 @@ namespace UnityEngine
         public static string SceneName { get; private set; }
         public static int SceneIndex { get; private set; }
         public static IEnumerable<GameObject> Objects { get { return objects; } }
-        static bool Busy { get { return pendingScene != null || coroutines.Any(c => !c.done); } }
+        static bool Busy { get { return pendingScene != null || keys.Count > 0 || coroutines.Any(c => !c.done); } }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        /// <summary>Keys held down, with the frames each stays down; keysDown holds those pressed this frame.</summary>
+        internal static readonly Dictionary<KeyCode, int> keys = new Dictionary<KeyCode, int>();
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static bool building;
         static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static string pendingScene;
@@ -77,7 +79,12 @@ namespace UnityEngine
                     foreach (Component c in g.components.ToList()) Activate(c);
         }
 
-        public static void PressKey(KeyCode key) { keys.Add(key); }
+        /// <summary>Presses a key and holds it down for that many frames.</summary>
+        public static void PressKey(KeyCode key, int frames = 1)
+        {
+            keys[key] = frames;
+            keysDown.Add(key);
+        }
 
         public static void Frame()
         {
@@ -100,11 +107,13 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
             foreach (Object o in pendingDestroy.ToList()) DestroyNow(o);
             pendingDestroy.Clear();
-            keys.Clear();
+            keysDown.Clear();
+            foreach (KeyCode k in keys.Keys.ToList())
+                if (--keys[k] <= 0) keys.Remove(k);
             if (pendingScene != null) OpenScene(pendingScene);
         }
 
-        /// <summary>Runs frames until no coroutine or scene load is pending, and one frame more, so that
+        /// <summary>Runs frames until no coroutine, scene load or held key is pending, and one frame more, so that
         /// what the last step made gets its Update (at least min, at most max); a request under way
         /// holds the frames, as its wait on the network would.</summary>
         public static void Settle(int min = 2, int max = 300)

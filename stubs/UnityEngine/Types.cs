@@ -114,7 +114,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(KeyCode key) { return Engine.keys.Contains(key); }
+        public static bool GetKey(KeyCode key) { return Engine.keys.ContainsKey(key); }
+        public static bool GetKeyDown(KeyCode key) { return Engine.keysDown.Contains(key); }
     }
 
     public static class Handheld
