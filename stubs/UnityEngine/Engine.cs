@@ -113,9 +113,9 @@ namespace UnityEngine
             if (pendingScene != null) OpenScene(pendingScene);
         }
 
-        /// <summary>Runs frames until no coroutine, scene load or held key is pending, and one frame more, so that
-        /// what the last step made gets its Update (at least min, at most max); a request under way
-        /// holds the frames, as its wait on the network would.</summary>
+        /// <summary>Runs frames until no coroutine, scene load or held key is pending, and one frame
+        /// more, so that what the last step made gets its Update (at least min, at most max); a request
+        /// under way holds the frames, as its wait on the network would.</summary>
         public static void Settle(int min = 2, int max = 300)
         {
             DateTime limit = DateTime.Now.AddSeconds(30);
